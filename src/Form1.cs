@@ -51,8 +51,11 @@ namespace CatalogConverter
             {
                 this.richTextBoxOutput.Text = "No option Selected";
             }
-            labelStatus.Text = "Status: DONE !";
-            labelStatus.ForeColor = System.Drawing.Color.Green;
+            if (labelStatus.Text != "Status: ERROR !")
+            {
+                labelStatus.Text = "Status: DONE !";
+                labelStatus.ForeColor = System.Drawing.Color.Green;
+            }
             labelStatus.Refresh();
         }
         private void Krakow()
@@ -61,8 +64,8 @@ namespace CatalogConverter
             {
                 String filename=Path.GetFileNameWithoutExtension(textBoxInput.Text);
                 String foldername = Path.GetDirectoryName(textBoxInput.Text);
-                String outputHlidkaFileName = foldername+"\\" + filename + "1.dat";
-                String CatFileName = foldername + "\\" + filename + ".cat";
+                String outputHlidkaFileName = Path.Combine(foldername, filename + "1.dat");
+                String CatFileName = Path.Combine(foldername, filename + ".cat");
                 StreamWriter CatalogFileWriter = new StreamWriter(outputHlidkaFileName, true);
                 StreamReader reader = new StreamReader(textBoxInput.Text);
                 String data, txtData;
@@ -165,8 +168,8 @@ namespace CatalogConverter
             {
                 String filename = Path.GetFileNameWithoutExtension(textBoxInput.Text);
                 String foldername = Path.GetDirectoryName(textBoxInput.Text);
-                String outputFileName = foldername + "\\" + filename + "paschke.dat";
-                String errorFileName = foldername + "\\" + filename + "errorpaschke.txt";
+                String outputFileName = Path.Combine(foldername, filename + "paschke.dat");
+                String errorFileName = Path.Combine(foldername, filename + "errorpaschke.txt");
                 StreamWriter CatalogFileWriter = new StreamWriter(outputFileName, true);
                 StreamWriter ErrorFileWriter = new StreamWriter(errorFileName, true);
                 String firstline = " NAZEV        TYP BODY RA2000   DE2000  M0          PER          MAX   PRIM  SEK   OB ZDROJ                 VD   MD   MAPA     ATRAKTIV   POZNAMKA        GSC         ZMENA ";
@@ -484,11 +487,11 @@ namespace CatalogConverter
                                             attcopy = attcopy.PadRight(21);
                                             lineToWrite = lineToWrite + attcopy;
                                             lineToWrite = lineToWrite + " ";
-                                            CD = Convert.ToDouble(temppermagn) * CD * 24 / 1000;
+                                            Double VD = Convert.ToDouble(temppermagn) * CD * 24 / 1000;
                                             String VDcopy = "";
-                                            if (CD != 0)
+                                            if (VD != 0)
                                             {
-                                                VDcopy = CD.ToString();
+                                                VDcopy = VD.ToString();
                                             }
                                             else
                                             {
@@ -497,17 +500,17 @@ namespace CatalogConverter
                                                 if (dTYPE.Contains("EC"))
                                                     VDcopy = "B";
                                                 if (!dTYPE.Contains("EW") && dTYPE.Contains("EC"))
-                                                    VDcopy = CD.ToString();
+                                                    VDcopy = VD.ToString();
                                             }
                                             VDcopy = VDcopy.ToString().PadRight(4);
                                             VDcopy = VDcopy.Substring(0, Math.Min(4, VDcopy.ToString().Length));
                                             VDcopy = VDcopy.Replace(',', '.');
                                             lineToWrite = lineToWrite + VDcopy;
                                             lineToWrite = lineToWrite + " ";
-                                            SD = Convert.ToDouble(temppermagn) * SD * 24 / 1000;
+                                            Double MD = Convert.ToDouble(temppermagn) * SD * 24 / 1000;
                                             String MDcopy;
-                                            if (SD != 0)
-                                                MDcopy = SD.ToString();
+                                            if (MD != 0)
+                                                MDcopy = MD.ToString();
                                             else
                                                 MDcopy = "0.0".PadRight(4);
                                             MDcopy = MDcopy.ToString().PadRight(4);
@@ -610,8 +613,8 @@ namespace CatalogConverter
             {
                 String filename = Path.GetFileNameWithoutExtension(textBoxInput.Text);
                 String foldername = Path.GetDirectoryName(textBoxInput.Text);
-                String outputFileName = foldername + "\\" + filename + "catalog.dat";
-                String errorFileName = foldername + "\\" + filename + "errorpredpovedi.txt";
+                String outputFileName = Path.Combine(foldername, filename + "catalog.dat");
+                String errorFileName = Path.Combine(foldername, filename + "errorpredpovedi.txt");
                 StreamWriter CatalogFileWriter = new StreamWriter(outputFileName, true);
                 StreamWriter ErrorFileWriter = new StreamWriter(errorFileName, true);
                 String firstline = "DESIGNATION,RA,DEC,PERIOD,HJD0P,HJD0S,MAX,MIN/AMP,TYPE,OBS,NOTE";
