@@ -60,14 +60,16 @@ namespace CatalogConverter
         }
         private void Krakow()
         {
+            StreamWriter CatalogFileWriter = null;
+            StreamReader reader = null;
             try
             {
                 String filename=Path.GetFileNameWithoutExtension(textBoxInput.Text);
                 String foldername = Path.GetDirectoryName(textBoxInput.Text);
                 String outputHlidkaFileName = Path.Combine(foldername, filename + "1.dat");
                 String CatFileName = Path.Combine(foldername, filename + ".cat");
-                StreamWriter CatalogFileWriter = new StreamWriter(outputHlidkaFileName, true);
-                StreamReader reader = new StreamReader(textBoxInput.Text);
+                CatalogFileWriter = new StreamWriter(outputHlidkaFileName, true);
+                reader = new StreamReader(textBoxInput.Text);
                 String data, txtData;
                 String firstline = " NAZEV        TYP BODY RA2000   DE2000  M0          PER          MAX   PRIM  SEK   OB ZDROJ                 VD   MD   MAPA     ATRAKTIV   POZNAMKA        GSC         ZMENA ";
                 this.richTextBoxOutput.Text = firstline+"\n";
@@ -122,7 +124,7 @@ namespace CatalogConverter
                         String PRIM = substrings[4].ToString().Split('.')[0].PadLeft(2, ' ') + "." + substrings[4].ToString().Split('.')[1].Substring(0, 2).PadRight(2, '0');
                         Output = Output + PRIM;
                         Output = Output + " ";
-                        String SEK = substrings[4].ToString().Split('.')[0].PadLeft(2, ' ') + "." + substrings[4].ToString().Split('.')[1].Substring(0, 2).PadRight(2, '0');
+                        String SEK = substrings[5].ToString().Split('.')[0].PadLeft(2, ' ') + "." + substrings[5].ToString().Split('.')[1].Substring(0, 2).PadRight(2, '0');
                         Output = Output + SEK;
                         Output = Output + " ";
                         String OB = "V".PadRight(2);
@@ -158,20 +160,29 @@ namespace CatalogConverter
             catch (Exception lError)
             {
                 this.richTextBoxOutput.Text = this.richTextBoxOutput.Text + "\n" + lError.ToString();
+                labelStatus.Text = "Status: ERROR !";
+                labelStatus.ForeColor = System.Drawing.Color.Orange;
+            }
+            finally
+            {
+                if (CatalogFileWriter != null) CatalogFileWriter.Close();
+                if (reader != null) reader.Close();
             }
         }
         private void Paschke()
         {
             String starname = "";
             String cons = "";
+            StreamWriter CatalogFileWriter = null;
+            StreamWriter ErrorFileWriter = null;
             try
             {
                 String filename = Path.GetFileNameWithoutExtension(textBoxInput.Text);
                 String foldername = Path.GetDirectoryName(textBoxInput.Text);
                 String outputFileName = Path.Combine(foldername, filename + "paschke.dat");
                 String errorFileName = Path.Combine(foldername, filename + "errorpaschke.txt");
-                StreamWriter CatalogFileWriter = new StreamWriter(outputFileName, true);
-                StreamWriter ErrorFileWriter = new StreamWriter(errorFileName, true);
+                CatalogFileWriter = new StreamWriter(outputFileName, true);
+                ErrorFileWriter = new StreamWriter(errorFileName, true);
                 String firstline = " NAZEV        TYP BODY RA2000   DE2000  M0          PER          MAX   PRIM  SEK   OB ZDROJ                 VD   MD   MAPA     ATRAKTIV   POZNAMKA        GSC         ZMENA ";
                 this.richTextBoxOutput.Text = firstline + "\n";
                 CatalogFileWriter.WriteLine(firstline);
@@ -196,23 +207,23 @@ namespace CatalogConverter
                                 String dStarName;
                                 if (reader2.GetValue(1) == DBNull.Value || reader2.GetValue(1) is DbException) dStarName = "XX"; else dStarName = Convert.ToString(reader2.GetValue(1));
                                 double dRH1;
-                                if (reader2.GetValue(2) == DBNull.Value || reader2.GetValue(2) is DbException) dRH1 = Convert.ToDouble(""); else dRH1 = Convert.ToDouble(reader2.GetValue(2));
+                                if (reader2.GetValue(2) == DBNull.Value || reader2.GetValue(2) is DbException) dRH1 = 0.0; else dRH1 = Convert.ToDouble(reader2.GetValue(2));
                                 double dRM1;
-                                if (reader2.GetValue(3) == DBNull.Value || reader2.GetValue(3) is DbException) dRM1 = Convert.ToDouble(""); else dRM1 = Convert.ToDouble(reader2.GetValue(3));
+                                if (reader2.GetValue(3) == DBNull.Value || reader2.GetValue(3) is DbException) dRM1 = 0.0; else dRM1 = Convert.ToDouble(reader2.GetValue(3));
                                 double dRS1;
-                                if (reader2.GetValue(4) == DBNull.Value || reader2.GetValue(4) is DbException) dRS1 = Convert.ToDouble(""); else dRS1 = Convert.ToDouble(reader2.GetValue(4));
+                                if (reader2.GetValue(4) == DBNull.Value || reader2.GetValue(4) is DbException) dRS1 = 0.0; else dRS1 = Convert.ToDouble(reader2.GetValue(4));
                                 String dDSI1;
                                 if (reader2.GetValue(5) == DBNull.Value || reader2.GetValue(5) is DbException) dDSI1 = "+"; else dDSI1 = Convert.ToString(reader2.GetValue(5));
                                 double dDD1;
-                                if (reader2.GetValue(6) == DBNull.Value || reader2.GetValue(6) is DbException) dDD1 = Convert.ToDouble(""); else dDD1 = Convert.ToDouble(reader2.GetValue(6));
+                                if (reader2.GetValue(6) == DBNull.Value || reader2.GetValue(6) is DbException) dDD1 = 0.0; else dDD1 = Convert.ToDouble(reader2.GetValue(6));
                                 double dDM1;
-                                if (reader2.GetValue(7) == DBNull.Value || reader2.GetValue(7) is DbException) dDM1 = Convert.ToDouble(""); else dDM1 = Convert.ToDouble(reader2.GetValue(7));
+                                if (reader2.GetValue(7) == DBNull.Value || reader2.GetValue(7) is DbException) dDM1 = 0.0; else dDM1 = Convert.ToDouble(reader2.GetValue(7));
                                 double dDS1;
-                                if (reader2.GetValue(8) == DBNull.Value || reader2.GetValue(8) is DbException) dDS1 = Convert.ToDouble(""); else dDS1 = Convert.ToDouble(reader2.GetValue(8));
+                                if (reader2.GetValue(8) == DBNull.Value || reader2.GetValue(8) is DbException) dDS1 = 0.0; else dDS1 = Convert.ToDouble(reader2.GetValue(8));
                                 String dTYPE;
                                 if (reader2.GetValue(9) == DBNull.Value || reader2.GetValue(9) is DbException) dTYPE = "XX"; else dTYPE = Convert.ToString(reader2.GetValue(9));
                                 double dGSC_ID;
-                                if (reader2.GetValue(10) == DBNull.Value || reader2.GetValue(10) is DbException) dGSC_ID = Convert.ToDouble(""); else dGSC_ID = Convert.ToDouble(reader2.GetValue(10));
+                                if (reader2.GetValue(10) == DBNull.Value || reader2.GetValue(10) is DbException) dGSC_ID = 0.0; else dGSC_ID = Convert.ToDouble(reader2.GetValue(10));
                                 String dNOTE_ID;
                                 if (reader2.GetValue(11) == DBNull.Value || reader2.GetValue(11) is DbException) dNOTE_ID = ""; else dNOTE_ID = Convert.ToString(reader2.GetValue(11));
                                 starname = dStarName;
@@ -357,6 +368,7 @@ namespace CatalogConverter
                                                     switch (typCopy2) 
                                                     {
                                                         case "HADS":
+                                                        case "HDS":
                                                             dTYPE = "HDS";
                                                             break;
                                                         case "PUL":
@@ -366,6 +378,7 @@ namespace CatalogConverter
                                                             dTYPE = "CEP";
                                                             break;
                                                         case "DSCT":
+                                                        case "DST":
                                                             dTYPE = "DST";
                                                             break;
                                                         default:
@@ -499,7 +512,7 @@ namespace CatalogConverter
                                                     VDcopy = "W";
                                                 if (dTYPE.Contains("EC"))
                                                     VDcopy = "B";
-                                                if (!dTYPE.Contains("EW") && dTYPE.Contains("EC"))
+                                                if (!dTYPE.Contains("EW") && !dTYPE.Contains("EC"))
                                                     VDcopy = VD.ToString();
                                             }
                                             VDcopy = VDcopy.ToString().PadRight(4);
@@ -601,6 +614,8 @@ namespace CatalogConverter
             }
             finally
             {
+                if (CatalogFileWriter != null) CatalogFileWriter.Close();
+                if (ErrorFileWriter != null) ErrorFileWriter.Close();
                 labelStatus.Refresh();
             }
         }
@@ -609,14 +624,16 @@ namespace CatalogConverter
         {
             String starname = "";
             String cons = "";
+            StreamWriter CatalogFileWriter = null;
+            StreamWriter ErrorFileWriter = null;
             try
             {
                 String filename = Path.GetFileNameWithoutExtension(textBoxInput.Text);
                 String foldername = Path.GetDirectoryName(textBoxInput.Text);
                 String outputFileName = Path.Combine(foldername, filename + "catalog.dat");
                 String errorFileName = Path.Combine(foldername, filename + "errorpredpovedi.txt");
-                StreamWriter CatalogFileWriter = new StreamWriter(outputFileName, true);
-                StreamWriter ErrorFileWriter = new StreamWriter(errorFileName, true);
+                CatalogFileWriter = new StreamWriter(outputFileName, true);
+                ErrorFileWriter = new StreamWriter(errorFileName, true);
                 String firstline = "DESIGNATION,RA,DEC,PERIOD,HJD0P,HJD0S,MAX,MIN/AMP,TYPE,OBS,NOTE";
                 this.richTextBoxOutput.Text = firstline + "\n";
                 CatalogFileWriter.WriteLine(firstline);
@@ -641,23 +658,23 @@ namespace CatalogConverter
                                 String dStarName;
                                 if (reader2.GetValue(1) == DBNull.Value || reader2.GetValue(1) is DbException) dStarName = "XX"; else dStarName = Convert.ToString(reader2.GetValue(1));
                                 double dRH1;
-                                if (reader2.GetValue(2) == DBNull.Value || reader2.GetValue(2) is DbException) dRH1 = Convert.ToDouble(""); else dRH1 = Convert.ToDouble(reader2.GetValue(2));
+                                if (reader2.GetValue(2) == DBNull.Value || reader2.GetValue(2) is DbException) dRH1 = 0.0; else dRH1 = Convert.ToDouble(reader2.GetValue(2));
                                 double dRM1;
-                                if (reader2.GetValue(3) == DBNull.Value || reader2.GetValue(3) is DbException) dRM1 = Convert.ToDouble(""); else dRM1 = Convert.ToDouble(reader2.GetValue(3));
+                                if (reader2.GetValue(3) == DBNull.Value || reader2.GetValue(3) is DbException) dRM1 = 0.0; else dRM1 = Convert.ToDouble(reader2.GetValue(3));
                                 double dRS1;
-                                if (reader2.GetValue(4) == DBNull.Value || reader2.GetValue(4) is DbException) dRS1 = Convert.ToDouble(""); else dRS1 = Convert.ToDouble(reader2.GetValue(4));
+                                if (reader2.GetValue(4) == DBNull.Value || reader2.GetValue(4) is DbException) dRS1 = 0.0; else dRS1 = Convert.ToDouble(reader2.GetValue(4));
                                 String dDSI1;
                                 if (reader2.GetValue(5) == DBNull.Value || reader2.GetValue(5) is DbException) dDSI1 = "+"; else dDSI1 = Convert.ToString(reader2.GetValue(5));
                                 double dDD1;
-                                if (reader2.GetValue(6) == DBNull.Value || reader2.GetValue(6) is DbException) dDD1 = Convert.ToDouble(""); else dDD1 = Convert.ToDouble(reader2.GetValue(6));
+                                if (reader2.GetValue(6) == DBNull.Value || reader2.GetValue(6) is DbException) dDD1 = 0.0; else dDD1 = Convert.ToDouble(reader2.GetValue(6));
                                 double dDM1;
-                                if (reader2.GetValue(7) == DBNull.Value || reader2.GetValue(7) is DbException) dDM1 = Convert.ToDouble(""); else dDM1 = Convert.ToDouble(reader2.GetValue(7));
+                                if (reader2.GetValue(7) == DBNull.Value || reader2.GetValue(7) is DbException) dDM1 = 0.0; else dDM1 = Convert.ToDouble(reader2.GetValue(7));
                                 double dDS1;
-                                if (reader2.GetValue(8) == DBNull.Value || reader2.GetValue(8) is DbException) dDS1 = Convert.ToDouble(""); else dDS1 = Convert.ToDouble(reader2.GetValue(8));
+                                if (reader2.GetValue(8) == DBNull.Value || reader2.GetValue(8) is DbException) dDS1 = 0.0; else dDS1 = Convert.ToDouble(reader2.GetValue(8));
                                 String dTYPE;
                                 if (reader2.GetValue(9) == DBNull.Value || reader2.GetValue(9) is DbException) dTYPE = "XX"; else dTYPE = Convert.ToString(reader2.GetValue(9));
                                 double dGSC_ID;
-                                if (reader2.GetValue(10) == DBNull.Value || reader2.GetValue(10) is DbException) dGSC_ID = Convert.ToDouble(""); else dGSC_ID = Convert.ToDouble(reader2.GetValue(10));
+                                if (reader2.GetValue(10) == DBNull.Value || reader2.GetValue(10) is DbException) dGSC_ID = 0.0; else dGSC_ID = Convert.ToDouble(reader2.GetValue(10));
                                 String dNOTE_ID;
                                 if (reader2.GetValue(11) == DBNull.Value || reader2.GetValue(11) is DbException) dNOTE_ID = ""; else dNOTE_ID = Convert.ToString(reader2.GetValue(11));
                                 starname = dStarName;
@@ -865,6 +882,8 @@ namespace CatalogConverter
             }
             finally
             {
+                if (CatalogFileWriter != null) CatalogFileWriter.Close();
+                if (ErrorFileWriter != null) ErrorFileWriter.Close();
                 labelStatus.Refresh();
             }
         }
