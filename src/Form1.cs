@@ -82,13 +82,11 @@ namespace CatalogConverter
                     if (lineCounter > 17 && lineCounter % 2 == 0)
                     {
                         String Output = "";
-                        string pomA = txtData;
-                        string pomB = data;
                         String[] substrings = txtData.Split(new char[0], StringSplitOptions.RemoveEmptyEntries);
                         String[] substrings2 = data.Split(new char[0], StringSplitOptions.RemoveEmptyEntries);
                         Output = Output + " ";
                         String name;
-                        if (pomA.Substring(47, 3) == "SEC")
+                        if (txtData.Substring(47, 3) == "SEC")
                         {
                             name = substrings[0].ToString() + ":" + substrings[1].ToString();
                         }
@@ -98,19 +96,19 @@ namespace CatalogConverter
                         }
                         name = name.PadRight(12);
                         Output = Output + name + " ";
-                        String tabmem = "10";
-                        tabmem = tabmem.PadRight(3);
-                        Output = Output + tabmem;
+                        String TYP = "10";
+                        TYP = TYP.PadRight(3);
+                        Output = Output + TYP;
                         Output = Output + " ";
-                        String btabmem = "10";
-                        btabmem = btabmem.PadLeft(4);
-                        Output = Output + btabmem;
+                        String BODY = "10";
+                        BODY = BODY.PadLeft(4);
+                        Output = Output + BODY;
                         Output = Output + " ";
-                        String rareg = substrings2[0].ToString().PadLeft(2, '0') + substrings2[1].ToString().PadLeft(2, '0') + substrings2[2].ToString().Split('.')[0].ToString().PadLeft(2, '0') + "." + substrings2[2].ToString().Split('.')[1].ToString().PadLeft(1, '0');
-                        Output = Output + rareg;
+                        String RA2000 = substrings2[0].ToString().PadLeft(2, '0') + substrings2[1].ToString().PadLeft(2, '0') + substrings2[2].ToString().Split('.')[0].ToString().PadLeft(2, '0') + "." + substrings2[2].ToString().Split('.')[1].ToString().PadLeft(1, '0');
+                        Output = Output + RA2000;
                         Output = Output + " ";
-                        String deklireg = substrings2[3].ToString().PadLeft(2, '0') + substrings2[4].ToString().PadLeft(2, '0') + substrings2[5].ToString().Split('.')[0].ToString().PadLeft(2, '0');
-                        Output = Output + deklireg;
+                        String DE2000 = substrings2[3].ToString().PadLeft(2, '0') + substrings2[4].ToString().PadLeft(2, '0') + substrings2[5].ToString().Split('.')[0].ToString().PadLeft(2, '0');
+                        Output = Output + DE2000;
                         Output = Output + " ";
                         String M0 = substrings2[10].ToString().Substring(0, 10).PadRight(11, '0');
                         Output = Output + M0;
