@@ -398,9 +398,9 @@ namespace CatalogConverter
                                             BODY = BODY.PadLeft(4);
                                             lineToWrite = lineToWrite + BODY;
                                             lineToWrite = lineToWrite + " ";
-                                            String Decl;
-                                            String seczAll;
-                                            seczAll = "00.0";
+                                            String RA2000;
+                                            String RAseconds;
+                                            RAseconds = "00.0";
                                             if (dRS1.ToString() != String.Empty)
                                             {
                                                 String part1 = dRS1.ToString().Split(',')[0];
@@ -409,14 +409,14 @@ namespace CatalogConverter
                                                 part1 = part1.PadLeft(2, '0');
                                                 part2 = part2.PadRight(1, '0');
                                                 part2 = part2.Substring(0, Math.Min(1, part2.ToString().Length));
-                                                seczAll = part1 + "." + part2;
+                                                RAseconds = part1 + "." + part2;
                                             }
-                                            Decl = dRH1.ToString().PadLeft(2, '0') + dRM1.ToString().PadLeft(2, '0') + seczAll;
-                                            lineToWrite = lineToWrite + Decl;
+                                            RA2000 = dRH1.ToString().PadLeft(2, '0') + dRM1.ToString().PadLeft(2, '0') + RAseconds;
+                                            lineToWrite = lineToWrite + RA2000;
                                             lineToWrite = lineToWrite + " ";
-                                            String TEMP;
-                                            String wspces;
-                                            wspces = "00";
+                                            String DE2000;
+                                            String DEseconds;
+                                            DEseconds = "00";
                                             if (dDS1.ToString() != String.Empty)
                                             {
                                                 String part1 = dDS1.ToString().Split(',')[0];
@@ -425,10 +425,10 @@ namespace CatalogConverter
                                                 part1 = part1.PadLeft(2, '0');
                                                 part2 = part2.PadRight(1, '0');
                                                 part2 = part2.Substring(0, Math.Min(1, part2.ToString().Length));
-                                                wspces = part1;
+                                                DEseconds = part1;
                                             }
-                                            TEMP = dDSI1.ToString().PadRight(1, '+') + dDD1.ToString().PadLeft(2, '0') + dDM1.ToString().PadLeft(2, '0') + wspces;
-                                            lineToWrite = lineToWrite + TEMP;
+                                            DE2000 = dDSI1.ToString().PadRight(1, '+') + dDD1.ToString().PadLeft(2, '0') + dDM1.ToString().PadLeft(2, '0') + DEseconds;
+                                            lineToWrite = lineToWrite + DE2000;
                                             lineToWrite = lineToWrite + " ";
                                             Double temppertime = Convert.ToDouble(reader.GetValue(1));
                                             String temppertime1 = temppertime.ToString().Substring(0, Math.Min(10, temppertime.ToString().Length)).PadRight(11, '0');
@@ -726,25 +726,25 @@ namespace CatalogConverter
                                             String KIND = Convert.ToString(reader.GetValue(0));
                                             name2 = dStarName + " " + dCons;
                                             lineToWrite = name2+",";
-                                            String TEMP;
-                                            String wspces;
-                                            wspces = "00.0";
+                                            String RA2000;
+                                            String RAseconds;
+                                            RAseconds = "00.0";
                                             if (dRS1.ToString() != String.Empty)
                                             {
-                                                wspces = dRS1.ToString().Replace(',', '.');
+                                                RAseconds = dRS1.ToString().Replace(',', '.');
                                             }
-                                            TEMP = dRH1.ToString().PadLeft(2, '0') + ":" + dRM1.ToString().PadLeft(2, '0') + ":" + wspces;
-                                            lineToWrite = lineToWrite + TEMP;
+                                            RA2000 = dRH1.ToString().PadLeft(2, '0') + ":" + dRM1.ToString().PadLeft(2, '0') + ":" + RAseconds;
+                                            lineToWrite = lineToWrite + RA2000;
                                             lineToWrite = lineToWrite + ",";
-                                            String TEMP2;
-                                            String wspces2;
-                                            wspces2 = "00";
+                                            String DE2000;
+                                            String DEseconds;
+                                            DEseconds = "00";
                                             if (dDS1.ToString() != String.Empty)
                                             {
-                                                wspces2 = dDS1.ToString().Replace(',', '.');
+                                                DEseconds = dDS1.ToString().Replace(',', '.');
                                             }
-                                            TEMP2 = dDSI1.ToString().PadRight(1, '+') + dDD1.ToString().PadLeft(2, '0') + ":" + dDM1.ToString().PadLeft(2, '0') + ":" + wspces2;
-                                            lineToWrite = lineToWrite + TEMP2;
+                                            DE2000 = dDSI1.ToString().PadRight(1, '+') + dDD1.ToString().PadLeft(2, '0') + ":" + dDM1.ToString().PadLeft(2, '0') + ":" + DEseconds;
+                                            lineToWrite = lineToWrite + DE2000;
                                             lineToWrite = lineToWrite + ",";
                                             Double temppertime = Convert.ToDouble(reader.GetValue(2));
                                             String temppertime1 = temppertime.ToString();
