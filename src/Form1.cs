@@ -430,15 +430,15 @@ namespace CatalogConverter
                                             DE2000 = dDSI1.ToString().PadRight(1, '+') + dDD1.ToString().PadLeft(2, '0') + dDM1.ToString().PadLeft(2, '0') + DEseconds;
                                             lineToWrite = lineToWrite + DE2000;
                                             lineToWrite = lineToWrite + " ";
-                                            Double temppertime = Convert.ToDouble(reader.GetValue(1));
-                                            String temppertime1 = temppertime.ToString().Substring(0, Math.Min(10, temppertime.ToString().Length)).PadRight(11, '0');
-                                            temppertime1 = temppertime1.Replace(',', '.');
-                                            lineToWrite = lineToWrite + temppertime1;
+                                            Double M0 = Convert.ToDouble(reader.GetValue(1));
+                                            String M0copy = M0.ToString().Substring(0, Math.Min(10, M0.ToString().Length)).PadRight(11, '0');
+                                            M0copy = M0copy.Replace(',', '.');
+                                            lineToWrite = lineToWrite + M0copy;
                                             lineToWrite = lineToWrite + " ";
-                                            Double temppermagn = Convert.ToDouble(reader.GetValue(2));
-                                            String temppermagn1 = temppermagn.ToString().Substring(0, Math.Min(11, temppermagn.ToString().Length)).PadRight(12, '0');
-                                            temppermagn1 = temppermagn1.Replace(',', '.');
-                                            lineToWrite = lineToWrite + temppermagn1;
+                                            Double PER = Convert.ToDouble(reader.GetValue(2));
+                                            String PERcopy = PER.ToString().Substring(0, Math.Min(11, PER.ToString().Length)).PadRight(12, '0');
+                                            PERcopy = PERcopy.Replace(',', '.');
+                                            lineToWrite = lineToWrite + PERcopy;
                                             lineToWrite = lineToWrite + " ";
                                             String maxcopy;
                                             if (MAXP.ToString() != String.Empty)
@@ -498,7 +498,7 @@ namespace CatalogConverter
                                             attcopy = attcopy.PadRight(21);
                                             lineToWrite = lineToWrite + attcopy;
                                             lineToWrite = lineToWrite + " ";
-                                            Double VD = Convert.ToDouble(temppermagn) * CD * 24 / 1000;
+                                            Double VD = PER * CD * 24 / 1000;
                                             String VDcopy = "";
                                             if (VD != 0)
                                             {
@@ -518,7 +518,7 @@ namespace CatalogConverter
                                             VDcopy = VDcopy.Replace(',', '.');
                                             lineToWrite = lineToWrite + VDcopy;
                                             lineToWrite = lineToWrite + " ";
-                                            Double MD = Convert.ToDouble(temppermagn) * SD * 24 / 1000;
+                                            Double MD = PER * SD * 24 / 1000;
                                             String MDcopy;
                                             if (MD != 0)
                                                 MDcopy = MD.ToString();
@@ -746,15 +746,15 @@ namespace CatalogConverter
                                             DE2000 = dDSI1.ToString().PadRight(1, '+') + dDD1.ToString().PadLeft(2, '0') + ":" + dDM1.ToString().PadLeft(2, '0') + ":" + DEseconds;
                                             lineToWrite = lineToWrite + DE2000;
                                             lineToWrite = lineToWrite + ",";
-                                            Double temppertime = Convert.ToDouble(reader.GetValue(2));
-                                            String temppertime1 = temppertime.ToString();
-                                            temppertime1 = temppertime1.Replace(',', '.');
-                                            lineToWrite = lineToWrite + temppertime1;
+                                            Double PER = Convert.ToDouble(reader.GetValue(2));
+                                            String PERcopy = PER.ToString();
+                                            PERcopy = PERcopy.Replace(',', '.');
+                                            lineToWrite = lineToWrite + PERcopy;
                                             lineToWrite = lineToWrite + ",";
-                                            Double temppermagn = Convert.ToDouble(reader.GetValue(1));
-                                            String temppermagn1 = temppermagn.ToString();
-                                            temppermagn1 = temppermagn1.Replace(',', '.');
-                                            lineToWrite = lineToWrite + temppermagn1;
+                                            Double M0 = Convert.ToDouble(reader.GetValue(1));
+                                            String M0copy = M0.ToString();
+                                            M0copy = M0copy.Replace(',', '.');
+                                            lineToWrite = lineToWrite + M0copy;
                                             lineToWrite = lineToWrite + ",";
                                             String MINS1 = "";
                                             String queryMIN = "SELECT MINIMUM9 FROM ELEMENT WHERE CONS=? AND STARNAME=? AND KIND='s';";
