@@ -491,12 +491,12 @@ namespace CatalogConverter
                                             }
                                             lineToWrite = lineToWrite + seccopy;
                                             lineToWrite = lineToWrite + " ";
-                                            String zdrojcopy = "V".PadRight(2);
-                                            lineToWrite = lineToWrite + zdrojcopy;
+                                            String OBcopy = "V".PadRight(2);
+                                            lineToWrite = lineToWrite + OBcopy;
                                             lineToWrite = lineToWrite + " ";
-                                            String attcopy = Convert.ToString(reader.GetValue(3));
-                                            attcopy = attcopy.PadRight(21);
-                                            lineToWrite = lineToWrite + attcopy;
+                                            String zdrojcopy = Convert.ToString(reader.GetValue(3));
+                                            zdrojcopy = zdrojcopy.PadRight(21);
+                                            lineToWrite = lineToWrite + zdrojcopy;
                                             lineToWrite = lineToWrite + " ";
                                             Double VD = PER * CD * 24 / 1000;
                                             String VDcopy = "";
@@ -548,25 +548,25 @@ namespace CatalogConverter
                                             referencecopy = referencecopy.Substring(0, Math.Min(15, referencecopy.ToString().Length));
                                             lineToWrite = lineToWrite + referencecopy;
                                             lineToWrite = lineToWrite + " ";
-                                            String minimalni_epochalnicopy = dGSC_ID.ToString();
-                                            if (!((minimalni_epochalnicopy.ToString() == String.Empty) && (minimalni_epochalnicopy.ToString() == "-1" && minimalni_epochalnicopy.ToString().Contains("-1") == true && minimalni_epochalnicopy.ToString() == "0")) || minimalni_epochalnicopy.ToString() != "-2")
+                                            String GSCcopy = dGSC_ID.ToString();
+                                            if (!((GSCcopy == String.Empty) && (GSCcopy == "-1" && GSCcopy.Contains("-1") == true && GSCcopy == "0")) || GSCcopy != "-2")
                                             {
-                                                String part1 = minimalni_epochalnicopy.ToString().Split(',')[0];
+                                                String part1 = GSCcopy.Split(',')[0];
                                                 String part2 = "";
-                                                if (minimalni_epochalnicopy.ToString().Contains(',')) part2 = minimalni_epochalnicopy.ToString().Split(',')[1]; else minimalni_epochalnicopy = "           ";
+                                                if (GSCcopy.Contains(',')) part2 = GSCcopy.Split(',')[1]; else GSCcopy = "           ";
                                                  part1 = part1.PadLeft(5, '0');
                                                 part2 = part2.PadRight(5, '0');
                                                 part2 = part2.Substring(0, Math.Min(5, part2.ToString().Length));
-                                                minimalni_epochalnicopy = part1 + "." + part2;
+                                                GSCcopy = part1 + "." + part2;
                                             }
-                                            if (!((minimalni_epochalnicopy.ToString() != string.Empty) && (minimalni_epochalnicopy.ToString() != "-1" && minimalni_epochalnicopy.ToString().Contains("-1") == false && minimalni_epochalnicopy.ToString() != "0")) || minimalni_epochalnicopy.ToString().Contains("-2"))
+                                            if (!((GSCcopy != string.Empty) && (GSCcopy != "-1" && GSCcopy.Contains("-1") == false && GSCcopy != "0")) || GSCcopy.Contains("-2"))
                                             {
-                                                minimalni_epochalnicopy = "           ";
+                                                GSCcopy = "           ";
                                             }
-                                            lineToWrite = lineToWrite + minimalni_epochalnicopy;
+                                            lineToWrite = lineToWrite + GSCcopy;
                                             lineToWrite = lineToWrite + " ";
-                                            String GSCIDcopy = "     ";
-                                            lineToWrite = lineToWrite + GSCIDcopy;
+                                            String zmenacopy = "     ";
+                                            lineToWrite = lineToWrite + zmenacopy;
                                             this.richTextBoxOutput.Text = lineToWrite + "\n";
                                             this.richTextBoxOutput.Refresh();
                                             CatalogFileWriter.WriteLine(lineToWrite);
