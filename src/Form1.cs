@@ -286,37 +286,37 @@ namespace CatalogConverter
                                                     if (dStarName.Length > i)
                                                     {
                                                         name2 = "";
-                                                        bool insertedlikethat = true;
-                                                        bool isbuyer = false;
+                                                        bool lastWasLetter = true;
+                                                        bool colonInserted = false;
                                                         for (int k = 0; k< dStarName.Length; k++)
                                                         {
                                                             Char h = dStarName[k];
                                                             if (char.IsLetter(h))
                                                             {
                                                                 name2 = name2 + h.ToString();
-                                                                insertedlikethat = true;
+                                                                lastWasLetter = true;
                                                             }
                                                             else
                                                             {
-                                                                if (insertedlikethat == true && isbuyer == false)
+                                                                if (lastWasLetter == true && colonInserted == false)
                                                                 {
                                                                     name2 = name2 + ":" + h.ToString();
-                                                                    isbuyer = true;
+                                                                    colonInserted = true;
                                                                 }
-                                                                if (k==(i - 1) && isbuyer == false)
+                                                                if (k==(i - 1) && colonInserted == false)
                                                                 {
                                                                     name2 = name2 + ":" + h.ToString();
-                                                                    isbuyer = true;
+                                                                    colonInserted = true;
                                                                 }
-                                                                if (insertedlikethat == true && isbuyer == true)
+                                                                if (lastWasLetter == true && colonInserted == true)
                                                                 {
                                                                     name2 = name2 + h.ToString();
                                                                 }
-                                                                if (insertedlikethat == false && isbuyer == true)
+                                                                if (lastWasLetter == false && colonInserted == true)
                                                                 {
                                                                     name2 = name2 + h.ToString();
                                                                 }
-                                                                insertedlikethat = false;
+                                                                lastWasLetter = false;
                                                             }
                                                         }
                                                     }
