@@ -362,8 +362,7 @@ namespace CatalogConverter
                                                     dTYPE = "RR";
                                                     break;
                                                 default:
-                                                    String typCopy2 = dTYPE;
-                                                    switch (typCopy2) 
+                                                    switch (dTYPE) 
                                                     {
                                                         case "HADS":
                                                         case "HDS":
