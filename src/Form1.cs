@@ -813,13 +813,13 @@ namespace CatalogConverter
                                                 lineToWrite = lineToWrite + "0,";
                                             }
                                             lineToWrite = lineToWrite + "2,";
-                                            String ORIGATON;
-                                            ORIGATON = Convert.ToString(reader.GetValue(3));
-                                            if (ORIGATON != "")
+                                            String zdrojcopy;
+                                            zdrojcopy = Convert.ToString(reader.GetValue(3));
+                                            if (zdrojcopy != "")
                                             {
-                                                ORIGATON = ORIGATON.Replace(',', '_');
-                                                ORIGATON = ORIGATON.Replace(' ', '_');
-                                                lineToWrite = lineToWrite + ORIGATON;
+                                                zdrojcopy = zdrojcopy.Replace(',', '_');
+                                                zdrojcopy = zdrojcopy.Replace(' ', '_');
+                                                lineToWrite = lineToWrite + zdrojcopy;
                                             }
                                             else
                                             {
