@@ -718,7 +718,6 @@ namespace CatalogConverter
                                 {
                                     if (reader.HasRows)
                                     {
-                                        int atrrows = 0;
                                         while (reader.Read())
                                         {
                                             String name2;
